@@ -38,8 +38,12 @@ public class CameraZoom : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Main runs only if something calls it; Update needs cam set first.
+	/// Awake runs Main, so cam is set before the first Update needs it.
 	/// </summary>
+	public virtual void  Awake (){
+		Main();
+	}
+	
 	public virtual void  Main (){
 		cam = Camera.mainCamera;
 		zoom = -15;

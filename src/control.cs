@@ -234,6 +234,10 @@ public class control : MonoBehaviour {
 		
 	}
 	
+	public virtual void  Awake (){
+		Main();
+	}
+	
 	public virtual void  Main (){
 		objcontrol = GameObject.Find("objcontrol");
 		heros = GameObject.Find("hero");

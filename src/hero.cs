@@ -201,6 +201,10 @@ public class hero : MonoBehaviour {
 		if(PlayerPrefs.GetInt("level")<(Application.loadedLevel+1)) PlayerPrefs.SetInt("level",Application.loadedLevel+1);
 	}
 	
+	public void Awake() {
+		Main();
+	}
+	
 	/// <summary>
 	/// Start sizes nl, mm, win and bp, so these fields must be assigned before Start runs.
 	/// </summary>
