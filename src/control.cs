@@ -45,9 +45,10 @@ public class control : MonoBehaviour {
 				Ray ray = new Ray();
 				ray = Camera.main.ScreenPointToRay(cord_curs);
 				RaycastHit hit;
-				// Only layer 0 (mask 1) is tested; if nothing is hit, hit.collider is null.
+				// Only layer 0 (mask 1) is tested; if nothing is hit, hit.collider is null and
+				// nothing is picked.
 				Physics.Raycast(ray,out hit, float.PositiveInfinity, 1);
-				if(hit.collider.gameObject.tag == "moveble") {
+				if((hit.collider != null) && (hit.collider.gameObject.tag == "moveble")) {
 					cachobj = hit.collider.gameObject;
 					cach = 1;
 					(hit.collider.gameObject.GetComponent(typeof(OnObject)) as OnObject).enabled = true;
