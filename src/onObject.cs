@@ -15,6 +15,7 @@ public class OnObject : MonoBehaviour {
 	public virtual void  Start (){
 		texture = renderer.material.mainTexture;
 		shader = renderer.material.shader;
+		clr = renderer.material.GetColor("_TintColor");
 	}
 	
 	public virtual void  Update (){

@@ -54,6 +54,7 @@ namespace UnityEngine {
 		public Texture mainTexture;
 		public Dictionary<string, Color> colors = new Dictionary<string, Color>();
 		public void SetColor(string name, Color color) { colors[name] = color; }
+		public Color GetColor(string name) { Color color; colors.TryGetValue(name, out color); return color; }
 	}
 
 	public class Transform {
