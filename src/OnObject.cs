@@ -70,7 +70,7 @@ public class OnObject : MonoBehaviour {
 			renderer.material.SetColor("_TintColor", clr);
 			cachopt = 0;
 			rigidbody.useGravity = true;
-			(this.GetComponent(typeof(OnObject)) as OnObject).enabled = false;
+			enabled = false;
 		}
 			
 		

@@ -42,8 +42,7 @@ public class control : MonoBehaviour {
 			// A ray is cast on the frame after the press ends (pushRay -1 to 1); cach -1 means a
 			// pan has already begun and no pick is made.
 			if((pushRay == 1) && (cach > -1)) {
-				Ray ray = new Ray();
-				ray = Camera.main.ScreenPointToRay(cord_curs);
+				Ray ray = Camera.main.ScreenPointToRay(cord_curs);
 				RaycastHit hit;
 				// Only layer 0 (mask 1) is tested; if nothing is hit, hit.collider is null and
 				// nothing is picked.

@@ -46,9 +46,8 @@ public class hero : MonoBehaviour {
 			acc = 2.3f*accl;
 		}
 		if (acc<=-1){
-			float a = 0.1f;
 			Color c = b_accel.color;
-			c.a = a;
+			c.a = 0.1f;
 			b_accel.color = c;
 		}
 		
