@@ -16,7 +16,7 @@ public class LevelTests {
 	}
 
 	[Fact]
-	public void J1_StartPinsHeroIdleAtStartpointAndCameraEasesToZoom() {
+	public void StartPinsHeroIdleAtStartpointAndCameraEasesToZoom() {
 		Level.Build();
 		Level.Run(60, 400, 100, false);
 		Assert.Equal(-5, Hero.transform.position.x);
@@ -38,7 +38,7 @@ public class LevelTests {
 	}
 
 	[Fact]
-	public void J2_DragOnFieldPansCameraAgainstIt() {
+	public void DragOnFieldPansCameraAgainstIt() {
 		Level.Build();
 		Level.Run(1, 200, 500, true);
 		Level.Run(1, 100, 450, true);
@@ -48,7 +48,7 @@ public class LevelTests {
 	}
 
 	[Fact]
-	public void J2_CameraStaysInsideMarkersWiderWhenZoomedOut() {
+	public void CameraStaysInsideMarkersWiderWhenZoomedOut() {
 		Level.Build();
 		Level.Run(1, 100, 300, true);
 		Level.Run(1, 700, 300, true);
@@ -60,7 +60,7 @@ public class LevelTests {
 	}
 
 	[Fact]
-	public void J3_ZoomButtonsStepZoomWithinLimitsAndCameraEases() {
+	public void ZoomButtonsStepZoomWithinLimitsAndCameraEases() {
 		Level.Build();
 		for (int i = 0; i < 3; i++)
 			Click(750, 200);
@@ -73,7 +73,7 @@ public class LevelTests {
 	}
 
 	[Fact]
-	public void J4_ClickOnMovableBoxPicksItUp() {
+	public void ClickOnMovableBoxPicksItUp() {
 		Level.Build();
 		Box.rigidbody.velocity = new Vector3(1, 1, 0);
 		Click(400, 300);
@@ -88,7 +88,7 @@ public class LevelTests {
 	}
 
 	[Fact]
-	public void J5_DragMovesHeldBoxSwaysItAndCameraFollows() {
+	public void DragMovesHeldBoxSwaysItAndCameraFollows() {
 		Level.Build();
 		Click(400, 300);
 		Level.Run(1, 400, 300, true);
@@ -103,7 +103,7 @@ public class LevelTests {
 	}
 
 	[Fact]
-	public void J6_ContactShowsRedThenBlueAfterItEnds() {
+	public void ContactShowsRedThenBlueAfterItEnds() {
 		Level.Build();
 		Click(400, 300);
 		Level.Run(1, 400, 300, true);
@@ -119,7 +119,7 @@ public class LevelTests {
 	}
 
 	[Fact]
-	public void J7_PutButtonPutsHeldBoxDown() {
+	public void PutButtonPutsHeldBoxDown() {
 		Level.Build();
 		Texture texture = Box.renderer.material.mainTexture;
 		Click(400, 300);
@@ -136,7 +136,7 @@ public class LevelTests {
 	}
 
 	[Fact]
-	public void J7_PutDownRefusedWhileHeldBoxTouches() {
+	public void PutDownRefusedWhileHeldBoxTouches() {
 		Level.Build();
 		Click(400, 300);
 		Level.Run(1, 400, 300, true);
@@ -148,7 +148,7 @@ public class LevelTests {
 	}
 
 	[Fact]
-	public void J8_RunWalksHeroRightPicksNothingAndSecondPressStopsIt() {
+	public void RunWalksHeroRightPicksNothingAndSecondPressStopsIt() {
 		Level.Build();
 		Level.Run(1, 400, 100, false);
 		Click(750, 570);
@@ -167,7 +167,7 @@ public class LevelTests {
 	}
 
 	[Fact]
-	public void J9_JumpPushesHeroAndWalkingWaits() {
+	public void JumpPushesHeroAndWalkingWaits() {
 		Level.Build();
 		Click(750, 570);
 		Level.Run(1, 750, 480, true);
@@ -183,7 +183,7 @@ public class LevelTests {
 	}
 
 	[Fact]
-	public void J10_BoostPlaysSoundAndDoublesWalkingSpeed() {
+	public void BoostPlaysSoundAndDoublesWalkingSpeed() {
 		Level.Build();
 		Click(750, 570);
 		Assert.Equal(0.1, Level.Get<GUITexture>("b_accel").color.a, 0.001);
@@ -196,7 +196,7 @@ public class LevelTests {
 	}
 
 	[Fact]
-	public void J10_BoostDuringCoolDownWaitsForIt() {
+	public void BoostDuringCoolDownWaitsForIt() {
 		Level.Build();
 		Click(750, 390);
 		Click(750, 390);
@@ -207,7 +207,7 @@ public class LevelTests {
 	}
 
 	[Fact]
-	public void J11_ClickOnFieldWhileRunningTurnsHero() {
+	public void ClickOnFieldWhileRunningTurnsHero() {
 		Level.Build();
 		Click(750, 570);
 		Click(400, 100);
@@ -219,7 +219,7 @@ public class LevelTests {
 	}
 
 	[Fact]
-	public void J12_FinishFadesInAndButtonsLoadNextLevelOrMenu() {
+	public void FinishFadesInAndButtonsLoadNextLevelOrMenu() {
 		Level.Build();
 		Click(750, 570);
 		Level.Run(560, 400, 100, false);
